@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Threading.Tasks;
+using System.IO.Compression;
+
+namespace obmeno.VersionControl
+{
+    /// <summary>
+    /// In dieser Klasse werden alle Downloads des VersionControl.xml vom Server
+    /// gemanaged.
+    /// </summary>
+    public class ServerDownload
+    {
+        private static readonly HttpClient client = new HttpClient();
+
+        public static async Task DownloadXmlFromServer()
+        {
+            try
+            {
+                using (var response = await client.GetAsync("https://files.example/Files/PILOT/OBMENO-PILOT/Version-Control/SaveFromServer.zip"))
+                {
+                    response.EnsureSuccessStatusCode();
+
+
+                    using (var responseStream = await response.Content.ReadAsStreamAsync())
+                    using (var fileStream = System.IO.File.Create(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.zip"))
+                        await responseStream.CopyToAsync(fileStream);
+                }
+
+                using (ZipArchive zip = ZipFile.Open(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.zip", ZipArchiveMode.Update))
+                {
+                    if (System.IO.File.Exists(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.xml"))
+                        System.IO.File.Delete(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.xml");
+                    zip.ExtractToDirectory(@"C:\obmeno-pilot-data\OBMENO-VersionControl\");
+                }
+
+            }
+            catch { }
+
+
+        }
+    }
+
+}
