@@ -142,7 +142,7 @@ namespace obmeno.VersionControl
                 m_dtLastChange = DateTime.Now,
                 m_releaseDate = this.m_releaseDate,
                 m_downloadLink = this.m_downloadLink,
-                m_csVersion = this.m_csVersion,
+                VersionProdukt = this.m_csVersion,
                 m_csSetupFile = this.m_csSetupFile,
                 m_bPayVersion = this.m_bPayVersion
                 
