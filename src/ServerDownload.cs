@@ -19,7 +19,7 @@ namespace obmeno.VersionControl
         {
             try
             {
-                using (var response = await client.GetAsync("https://files.example/Files/PILOT/OBMENO-PILOT/Version-Control/SaveFromServer.zip"))
+                using (var response = await client.GetAsync(Environment.GetEnvironmentVariable("VERSIONCONTROL_URL") ?? "https://files.example/Files/PILOT/OBMENO-PILOT/Version-Control/SaveFromServer.zip"))
                 {
                     response.EnsureSuccessStatusCode();
 
