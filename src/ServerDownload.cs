@@ -31,8 +31,8 @@ namespace obmeno.VersionControl
 
                 using (ZipArchive zip = ZipFile.Open(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.zip", ZipArchiveMode.Update))
                 {
-                    if (System.IO.File.Exists(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.xml"))
-                        System.IO.File.Delete(@"C:\obmeno-pilot-data\OBMENO-VersionControl\SaveFromServer.xml");
+                    if (System.IO.File.Exists(Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\", "SaveFromServer.xml")))
+                        System.IO.File.Delete(Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\", "SaveFromServer.xml"));
                     zip.ExtractToDirectory(@"C:\obmeno-pilot-data\OBMENO-VersionControl\");
                 }
 
