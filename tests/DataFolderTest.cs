@@ -23,7 +23,7 @@ namespace obmeno.VersionControl.Tests
             Directory.CreateDirectory(DataFolder);
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Directory.SetCurrentDirectory(m_csOldDirectory);
             Directory.Delete(m_csTempDirectory, true);
