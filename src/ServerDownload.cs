@@ -37,7 +37,7 @@ namespace obmeno.VersionControl
                 }
 
             }
-            catch { }
+            catch { throw; } // Der Aufrufer protokolliert "VersionControl: Download fail".
 
 
         }

@@ -37,7 +37,8 @@ namespace obmeno.VersionControl.Tests
                 {
                     var context = await m_listener.GetContextAsync();
                     m_nDownloads++;
-                    context.Response.Close(m_zip, false);
+                    context.Response.StatusCode = m_zip == null ? 404 : 200;
+                    context.Response.Close(m_zip ?? new byte[0], false);
                 }
             }
             catch (Exception) when (!m_listener.IsListening)
@@ -64,20 +65,24 @@ namespace obmeno.VersionControl.Tests
         }
 
         [Fact]
-        public async Task CheckForUpdates_DownloadsWhenLocalCopyMissingOrOld()
+        public async Task CheckForUpdates_DownloadsWhenLocalCopyMissingOrOld_AndLogsFailedDownload()
         {
+            await CL_Check.CheckForUpdates();
+            Assert.Contains("VersionControl: Download fail", LogText);
+            Assert.DoesNotContain("VersionControl: Download OK", LogText);
+
             Publish("2.0.0.1");
             await CL_Check.CheckForUpdates();
-            Assert.Equal(1, m_nDownloads);
+            Assert.Equal(2, m_nDownloads);
             Assert.Contains("VersionControl: Download OK", LogText);
             Assert.Equal(2, CL_Check.GetHighestMajorVersion("OBMENO-Navi"));
 
             await CL_Check.CheckForUpdates();
-            Assert.Equal(1, m_nDownloads);
+            Assert.Equal(2, m_nDownloads);
 
             File.SetLastWriteTime(new VersionControl_XML().FullFileNameLokal, DateTime.Now.AddDays(-2));
             await CL_Check.CheckForUpdates();
-            Assert.Equal(2, m_nDownloads);
+            Assert.Equal(3, m_nDownloads);
         }
 
         [Fact]
