@@ -69,7 +69,8 @@ namespace obmeno.VersionControl
                             nHighestIndex = i;
                         }
                     }
-                    return produkt.ListVersions[(int)nHighestIndex].downloadLink;
+                    if (produkt.ListVersions.Count > 0)
+                        return produkt.ListVersions[(int)nHighestIndex].downloadLink;
                 }
             }
             return "";
