@@ -62,7 +62,7 @@ namespace obmeno.VersionControl
                 {
                     for (int i = 0; i < produkt.ListVersions.Count; i++)
                     {
-                        Version clHighestVersion = new Version(produkt.ListVersions[(int)nHighestIndex].VersionProdukt);
+                        Version clHighestVersion = new Version(produkt.ListVersions[nHighestIndex].VersionProdukt);
                         Version clVersion = new Version(produkt.ListVersions[i].VersionProdukt);
                         if (clHighestVersion.CompareTo(clVersion) < 0)
                         {
@@ -70,7 +70,7 @@ namespace obmeno.VersionControl
                         }
                     }
                     if (produkt.ListVersions.Count > 0)
-                        return produkt.ListVersions[(int)nHighestIndex].downloadLink;
+                        return produkt.ListVersions[nHighestIndex].downloadLink;
                 }
             }
             return "";
