@@ -2,10 +2,7 @@ using obmeno.Util;
 using System;
 using System.IO;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
-using System.Resources;
-using System.IO.Compression;
 
 namespace obmeno.VersionControl
 {

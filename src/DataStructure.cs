@@ -1,9 +1,7 @@
 using obmeno.Util;
 using System;
 using System.IO;
-using System.Net.Http;
 using System.Collections.Generic;
-using System.Resources;
 
 namespace obmeno.VersionControl
 {
