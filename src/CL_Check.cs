@@ -10,10 +10,10 @@ namespace obmeno.VersionControl
     {
         static public bool CheckForNewVersion(string produktName, string toCheckVersion, bool onlySubeversions)
         {
-            VersionControl_XML c = GetVersionControl();
-            if (File.Exists(c.FullFileNameLokal))
+            VersionControl_XML version_XML = GetVersionControl();
+            if (File.Exists(version_XML.FullFileNameLokal))
             {
-                var produkts = c.DeserializeXML(c.FullFileNameLokal)
+                var produkts = version_XML.DeserializeXML(version_XML.FullFileNameLokal)
                                 .ListProdukts.Where(item => item.Name.ToLower() == produktName.ToLower());
                 foreach (var produkt in produkts)
                 {
@@ -51,10 +51,10 @@ namespace obmeno.VersionControl
         static public string GetDownloadLinkForHighestVersion(string produktName)
         {
             Int32 nHighestIndex = 0;
-            VersionControl_XML c = GetVersionControl();
-            if (File.Exists(c.FullFileNameLokal))
+            VersionControl_XML version_XML = GetVersionControl();
+            if (File.Exists(version_XML.FullFileNameLokal))
             {
-                var produkts = c.DeserializeXML(c.FullFileNameLokal).ListProdukts.Where(item => item.Name.ToLower() == produktName.ToLower());
+                var produkts = version_XML.DeserializeXML(version_XML.FullFileNameLokal).ListProdukts.Where(item => item.Name.ToLower() == produktName.ToLower());
                 foreach (var produkt in produkts)
                 {
                     for (int i = 0; i < produkt.ListVersions.Count; i++)
