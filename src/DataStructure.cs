@@ -32,14 +32,14 @@ namespace obmeno.VersionControl
         public void CreateMusterDaten()
         {
             //Hier ist ein sehr simples Beispiel der Anwendung
-            List<ProduktVersion> m_liVersion1 = new List<ProduktVersion> ();
-            m_liVersion1.Add(new ProduktVersion() { VersionProdukt = "1.0.0.1", SetupFile = "OBMENO-Navi_Setup_1.0.0.1" });
-            m_liVersion1.Add(new ProduktVersion() { VersionProdukt = "2.0.0.1", SetupFile = "OBMENO-Navi_Setup_2.0.0.1" });
-            m_liProdukt.Add(new Produkt() { Name = "OBMENO-Navi" ,ListVersions = m_liVersion1});
-            List<ProduktVersion> m_liVersion2 = new List<ProduktVersion>();
-            m_liVersion2.Add(new ProduktVersion() { VersionProdukt = "1.0.0.1", SetupFile = "OBMENO-Geo_Setup_1.0.0.1" });
-            m_liVersion2.Add(new ProduktVersion() { VersionProdukt = "2.0.0.1", SetupFile = "OBMENO-Geo_Setup_2.0.0.1" });
-            m_liProdukt.Add(new Produkt() { Name = "OBMENO-Geo", ListVersions = m_liVersion2 });
+            List<ProduktVersion> liVersion1 = new List<ProduktVersion> ();
+            liVersion1.Add(new ProduktVersion() { VersionProdukt = "1.0.0.1", SetupFile = "OBMENO-Navi_Setup_1.0.0.1" });
+            liVersion1.Add(new ProduktVersion() { VersionProdukt = "2.0.0.1", SetupFile = "OBMENO-Navi_Setup_2.0.0.1" });
+            m_liProdukt.Add(new Produkt() { Name = "OBMENO-Navi" ,ListVersions = liVersion1});
+            List<ProduktVersion> liVersion2 = new List<ProduktVersion>();
+            liVersion2.Add(new ProduktVersion() { VersionProdukt = "1.0.0.1", SetupFile = "OBMENO-Geo_Setup_1.0.0.1" });
+            liVersion2.Add(new ProduktVersion() { VersionProdukt = "2.0.0.1", SetupFile = "OBMENO-Geo_Setup_2.0.0.1" });
+            m_liProdukt.Add(new Produkt() { Name = "OBMENO-Geo", ListVersions = liVersion2 });
         }
 
         /// <summary>
