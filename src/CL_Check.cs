@@ -141,9 +141,9 @@ namespace obmeno.VersionControl
         /// </summary>
         static public async Task CheckForUpdates()
         {
-            if (!System.IO.Directory.Exists(System.IO.Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\")))
+            if (!System.IO.Directory.Exists(@"C:\obmeno-pilot-data\OBMENO-VersionControl\"))
             {
-                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\"));
+                System.IO.Directory.CreateDirectory(@"C:\obmeno-pilot-data\OBMENO-VersionControl\");
             }
             VersionControl_XML VersionControlXml = new VersionControl_XML();
             try
@@ -179,9 +179,9 @@ namespace obmeno.VersionControl
 
         static public async Task DownloadXML()
         {
-            if (!System.IO.Directory.Exists(System.IO.Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\")))
+            if (!System.IO.Directory.Exists(@"C:\obmeno-pilot-data\OBMENO-VersionControl\"))
             {
-                System.IO.Directory.CreateDirectory(System.IO.Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\"));
+                System.IO.Directory.CreateDirectory(@"C:\obmeno-pilot-data\OBMENO-VersionControl\");
             }
             VersionControl_XML VersionControlXml = new VersionControl_XML();
             try
