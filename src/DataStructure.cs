@@ -15,8 +15,8 @@ namespace obmeno.VersionControl
         static string m_csFullFileNameLokal = Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\", m_csFileName);
         static string m_csFullFileNameServer = Path.Combine(@"C:\obmeno-pilot-data\OBMENO-VersionControl\",
                                                             "SaveFromServer.xml");
-        List<Produkt> m_liProdukt = new System.Collections.Generic.List<Produkt>();
-        List<Changes> m_liChanges = new System.Collections.Generic.List<Changes>();
+        List<Produkt> m_liProdukt = new List<Produkt>();
+        List<Changes> m_liChanges = new List<Changes>();
         public VersionControl_XML()
         {
 
